@@ -7,7 +7,7 @@ using Sentry.Profiling;
 public partial class SentryController : Node {
 	public override void _Ready() {
 		SentrySdk.Init(options => {
-			options.Dsn = "<SENTRY_DSN>";
+			options.Dsn = System.Environment.GetEnvironmentVariable("SENTRY_DSN") ?? "<SENTRY_DSN>";
 			options.AutoSessionTracking = true;
 			options.TracesSampleRate = 1;
 			options.ProfilesSampleRate = 1;
