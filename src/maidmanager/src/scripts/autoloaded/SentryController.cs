@@ -27,7 +27,7 @@ public partial class SentryController : Node {
 			s.SetTag("memory.total", ((ulong)OS.GetMemoryInfo()["physical"] / 1024 / 1024 / 1024).ToString());
 			s.SetTag("monitor.resolution", $"{displaySize.X}x{displaySize.Y}");
 			s.SetTag("monitor.refresh_rate", Math.Round(DisplayServer.ScreenGetRefreshRate(DisplayServer.WindowGetCurrentScreen())).ToString());
-			s.SetTag("maidmanager.version", ((string)ProjectSettings.GetSetting("application/config/version")));
+			s.SetTag("maidmanager.version", (string)ProjectSettings.GetSetting("application/config/version"));
 			s.User = new SentryUser {
 				Id = OS.GetUniqueId(),
 			};
